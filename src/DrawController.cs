@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Singleton kept across scene loads; it handles input only in the INGAME state.
+/// Singleton kept across scene loads; it handles input only in the PLAYING state.
 /// </summary>
 public class DrawController : MonoBehaviour
 {
@@ -25,7 +25,7 @@ public class DrawController : MonoBehaviour
 
     void Update()
     {
-        if(UIManager.Instance.gameState == GameState.INGAME)
+        if(UIManager.Instance.gameState == GameState.PLAYING)
         {
             // A stroke can start only with ink left, but releasing the button always ends it.
             if (Input.GetMouseButtonDown(0) && InkManager.Instance.currentVolume > 0f)

@@ -214,7 +214,7 @@ public class GameManager : MonoBehaviour {
         }
     }
 
-    public void ClearScene (string[] objectTags) {
+    public void ClearScene (params string[] objectTags) {
 
         for (int t = 0; t < objectTags.Length; t++) {
             FindAndDestroyAllObjectsWithTag (objectTags[t]);

@@ -35,7 +35,7 @@ public class InkManager : MonoBehaviour
 
     void LateUpdate()
     {
-        if(UIManager.Instance.gameState != GameState.INGAME)
+        if(UIManager.Instance.gameState != GameState.PLAYING)
         {
             return;
         }
@@ -44,7 +44,7 @@ public class InkManager : MonoBehaviour
         // by 100 again, giving 0.0006 per frame.
         ReduceInk(inkReduceFloat);
 
-        // This is reached on every frame that ends empty while the state stays INGAME.
+        // This is reached on every frame that ends empty while the state stays PLAYING.
         if (currentVolume <= 0)
         {
             GameManager.Instance.PreGameover();

@@ -6,6 +6,11 @@ using UnityEngine.UI;
 using ChartboostSDK;
 using Heyzap;
 
+public enum Type {
+    WHEEL,
+    GIFT
+}
+
 public class RewardsManager : MonoBehaviour {
 
     public static RewardsManager Instance;

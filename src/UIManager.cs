@@ -15,6 +15,8 @@ public enum GameState
 	PLAYING,
 	PAUSED,
 	POPUP,
+	PREGAMEOVER,
+	GAMEOVER,
 };
 
 public class UIManager : MonoBehaviour
