@@ -37,7 +37,7 @@ public class Ball : MonoBehaviour
         {
             return (direction.x < 0) ? new Vector2(-0.75f, direction.y) : new Vector2(0.75f, direction.y);
         }
-        if (direction.y > -0.5f && direction.y < 0.75f)
+        if (direction.y > -0.75f && direction.y < 0.75f)
         {
             return (direction.y < 0) ? new Vector2(direction.x, -0.75f) : new Vector2(direction.x, 0.75f);
         }

@@ -145,8 +145,7 @@ public class GameManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// The flags only ever turn true and the loop runs while all are false, so it returns the first
-    /// position that passes any one distance check.
+    /// Draws positions until one passes all four distance checks at once.
     /// </summary>
     private Vector2 RandomPosition (float minX, float maxX, float minY, float maxY) {
 
@@ -157,15 +156,15 @@ public class GameManager : MonoBehaviour {
 
         Vector2 pos = new Vector2(0, 0);
 
-        while (!posOk1 && !posOk2 && !posOk3 && !posOk4) {
+        while (!posOk1 || !posOk2 || !posOk3 || !posOk4) {
 
             pos = new Vector2 (Random.Range (minX, maxX), Random.Range (minY, maxY));
             
-            // Keeps new objects more than 4 units from the ball where possible.
-            posOk1 |= Mathf.Abs (Vector2.Distance (pos, new Vector2 (ball.transform.position.x, ball.transform.position.y))) > 4;
-            posOk2 |= Mathf.Abs (Vector2.Distance (pos, lastCoinPos)) > 1;
-            posOk3 |= Mathf.Abs (Vector2.Distance (pos, lastFillerPos)) > 1;
-            posOk4 |= Mathf.Abs (Vector2.Distance (pos, lastObstaclePos)) > 1;
+            // Keeps new objects more than 4 units from the ball.
+            posOk1 = Mathf.Abs (Vector2.Distance (pos, new Vector2 (ball.transform.position.x, ball.transform.position.y))) > 4;
+            posOk2 = Mathf.Abs (Vector2.Distance (pos, lastCoinPos)) > 1;
+            posOk3 = Mathf.Abs (Vector2.Distance (pos, lastFillerPos)) > 1;
+            posOk4 = Mathf.Abs (Vector2.Distance (pos, lastObstaclePos)) > 1;
         }
 
         return pos;

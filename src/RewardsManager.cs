@@ -255,9 +255,9 @@ public class RewardsManager : MonoBehaviour {
         // Eight 45-degree sectors.
         wheelSectors = new float[8]{ 45f, 90f, 135f, 180f, 225f, 270f, 315f, 360f};
 
-        // 1440 is four full turns; the extra is 45 times an int from Random.Range(0, 7), whose
-        // upper bound is exclusive, so 0 to 270 degrees.
-        StartCoroutine (SpinIt (4, 1440 + (int)(360 / wheelSectors.Length) * UnityEngine.Random.Range (0, wheelSectors.Length - 1)));
+        // 1440 is four full turns; the extra is 45 times an int from Random.Range(0, 8), whose
+        // upper bound is exclusive, so 0 to 315 degrees.
+        StartCoroutine (SpinIt (4, 1440 + (int)(360 / wheelSectors.Length) * UnityEngine.Random.Range (0, wheelSectors.Length)));
     }
 
     IEnumerator SpinIt (float time, float maxAngle) {
