@@ -420,6 +420,7 @@ public class RewardsManager : MonoBehaviour {
         starsPof.SetActive (false);
 
         buttonDoubleGift.GetComponent<Button> ().interactable = true;
+        giftButton.GetComponent<Button> ().enabled = true;
         giftCoinText.text = CoinManager.Instance.giftRewardCoins.ToString ();
     }
 

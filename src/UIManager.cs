@@ -259,7 +259,7 @@ public class UIManager : MonoBehaviour
 		int numOfUnlockedBalls = 0;
 		allBallsUnlocked = false;
 		for (int i = 0; i < GameManager.Instance.ballPrefabs.Length; i++) {
-			if (PlayerPrefs.GetInt("Ball" + i) == 1) {
+			if (PlayerPrefs.GetInt("Ball" + i) == 1 || i == 0) {
 				numOfUnlockedBalls++;
 			}
 		}

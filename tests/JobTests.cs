@@ -339,6 +339,11 @@ public class JobTests
         Assert.Matches("00:00:(29|30)", RewardsManager.Instance.giftRewardTimer.text);
         host.Run("click FreeGift");
         Assert.False(UIManager.Instance.menuGift.activeSelf);
+        PlayerPrefs.SetString("NextRewardTime", DateTime.Now.ToBinary().ToString());
+        host.Run("click FreeGift");
+        host.Run("click Gift");
+        host.Run("wait 1");
+        Assert.Equal(140, CoinManager.Instance.coins);
     }
 
     [Fact]
@@ -409,12 +414,15 @@ public class JobTests
         host.Run("click 1");
         host.Run("wait 0.1");
         Assert.False(ballHint.enabled);
-        host.Run("click CloseBalls");
         Assert.True(UIManager.Instance.priceBalls.activeSelf);
-        host.Run("click Shop");
-        host.Run("click UnlockAllBalls");
+        CoinManager.Instance.AddCoins(40);
+        host.Run("click 2");
         Assert.False(UIManager.Instance.priceBalls.activeSelf);
+        host.Run("click CloseBalls");
+        host.Run("click Shop");
         Assert.True(UIManager.Instance.priceThemes.activeSelf);
+        host.Run("click UnlockAllColors");
+        Assert.False(UIManager.Instance.priceThemes.activeSelf);
     }
 
     [Fact]
