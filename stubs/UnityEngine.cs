@@ -360,7 +360,7 @@ namespace UnityEngine
                 if (Live(b) && !b.started) { b.started = true; Call(b, "Start"); }
             }
             foreach (MonoBehaviour b in Behaviours()) { if (Live(b) && b.started) Call(b, "Update"); }
-            Resume(c => !(c.wait is WaitForEndOfFrame) && c.frame < frameCount && Time.time >= c.resumeAt);
+            Resume(c => !(c.wait is WaitForEndOfFrame) && Time.time >= c.resumeAt);
             foreach (MonoBehaviour b in Behaviours()) { if (Live(b) && b.started) Call(b, "LateUpdate"); }
             Resume(c => c.wait is WaitForEndOfFrame);
             foreach (var timer in timers.Where(t => t.at <= Time.time).ToList())
@@ -370,9 +370,10 @@ namespace UnityEngine
             }
         }
 
+        // A coroutine resumes at the earliest in the frame after its last yield.
         static void Resume(Predicate<Coroutine> due)
         {
-            foreach (Coroutine c in routines.Where(c => due(c)).ToList())
+            foreach (Coroutine c in routines.Where(c => c.frame < frameCount && due(c)).ToList())
             {
                 if (routines.Contains(c)) Step(c);
             }

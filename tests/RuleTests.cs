@@ -61,4 +61,94 @@ public class RuleTests
             Assert.True(body.velocity.x > 10);
         }
     }
+
+    [Fact]
+    public void NestedPopupsGiveBackTheStateBeforeTheFirstOne()
+    {
+        Host host = JobTests.Start();
+        host.Run("click Settings");
+        host.Run("click Shop");
+        Assert.Equal(GameState.POPUP, UIManager.Instance.gameState);
+        host.Run("click CloseShop");
+        Assert.Equal(GameState.POPUP, UIManager.Instance.gameState);
+        host.Run("click CloseSettings");
+        Assert.Equal(GameState.MENU, UIManager.Instance.gameState);
+        host.Run("click FreeSpin");
+        Assert.Equal(GameState.POPUP, UIManager.Instance.gameState);
+        Assert.False(UIManager.Instance.shopButton.interactable);
+        host.Run("click CloseWheel");
+        Assert.Equal(GameState.MENU, UIManager.Instance.gameState);
+        Assert.True(UIManager.Instance.shopButton.interactable);
+    }
+
+    [Fact]
+    public void InkStaysBetweenEmptyAndFull()
+    {
+        JobTests.Start();
+        InkManager ink = InkManager.Instance;
+        ink.currentVolume = 0.5f;
+        ink.ReduceInk(13);
+        Assert.Equal(0.37f, ink.currentVolume, 4);
+        ink.ReduceInk(40);
+        Assert.Equal(0f, ink.currentVolume);
+        ink.currentVolume = 0.5f;
+        ink.ReduceInk(100);
+        Assert.Equal(0f, ink.fillIndicator.fillAmount);
+        ink.fillPercent = 0.6f;
+        ink.FillInk();
+        Assert.Equal(0.6f, ink.currentVolume, 4);
+        ink.FillInk();
+        Assert.Equal(1f, ink.fillIndicator.fillAmount);
+    }
+
+    [Fact]
+    public void RewardCooldownsAreStoredApartAndReadBack()
+    {
+        JobTests.Start();
+        RewardsManager rewards = RewardsManager.Instance;
+        Assert.True(rewards.CanGetReward(Type.WHEEL) && rewards.CanGetReward(Type.GIFT));
+        rewards.intervalMinutesGift = 2;
+        rewards.ResetNextRewardTime(Type.GIFT);
+        Assert.False(rewards.CanGetReward(Type.GIFT));
+        Assert.True(rewards.CanGetReward(Type.WHEEL));
+        Assert.InRange(rewards.TimeUntilGift.TotalSeconds, 149, 150);
+        Assert.Equal(rewards.TimeNextGift, DateTime.FromBinary(long.Parse(PlayerPrefs.GetString("NextRewardTime"))));
+        rewards.ResetNextRewardTime(Type.WHEEL);
+        Assert.InRange(rewards.TimeUntilWheel.TotalSeconds, 29, 30);
+        PlayerPrefs.SetString("NextLuckyWheelTime", DateTime.Now.AddSeconds(-1).ToBinary().ToString());
+        Assert.True(rewards.CanGetReward(Type.WHEEL));
+    }
+
+    [Fact]
+    public void TheCoinPoolReusesItsSlotsInTurnRearmedAndParksThem()
+    {
+        Host host = JobTests.Start();
+        for (int i = 0; i < 10; i++) ObjectPooler.Instance.CreateCoins(new Vector3(i, 0, 0));
+        var groups = JobTests.Tagged("Coin").Select(c => c.transform.parent).Distinct().ToList();
+        Assert.Equal(Enumerable.Range(0, 10), groups.Select(g => (int)Math.Round(g.position.x)).OrderBy(x => x));
+        Transform first = groups.Single(g => g.position.x == 0);
+        foreach (Transform coin in first) coin.GetComponent<Coin>().CollectCoin();
+        ObjectPooler.Instance.CreateCoins(new Vector3(10, 0, 0));
+        Assert.Equal(10f, first.position.x);
+        Assert.All(first.Cast<Transform>(), c => Assert.True(c.GetComponent<Collider2D>().enabled));
+        host.Run("wait 4.1");
+        Assert.All(groups, g => Assert.Equal(-15f, g.position.y));
+    }
+
+    [Fact]
+    public void ALowerScoreKeepsTheBestScoreWithoutTheHighScoreSound()
+    {
+        Host host = JobTests.Playing();
+        host.Run("hit Fill");
+        host.Run("hit Fill");
+        CoinManager.Instance.coins = 0;
+        host.Run("hit BottomWall");
+        host.Run("down 540 960");
+        host.Run("hit Fill");
+        host.Run("hit BottomWall");
+        Assert.Equal("10", ScoreManager.Instance.currentScoreText.text);
+        Assert.Equal("20", ScoreManager.Instance.bestScoreText.text);
+        Assert.Equal(20, PlayerPrefs.GetInt("BestScore"));
+        Assert.Single(AudioManager.Instance.efxSource.oneShots, c => c == AudioManager.Instance.highScore);
+    }
 }
