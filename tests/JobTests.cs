@@ -206,6 +206,15 @@ public class JobTests
         Assert.Equal("20", ScoreManager.Instance.bestScoreText.text);
         Assert.Equal(20, PlayerPrefs.GetInt("BestScore"));
         Assert.Contains(AudioManager.Instance.highScore, AudioManager.Instance.efxSource.oneShots);
+
+        host.Run("down 540 960");
+        host.Run("hit Fill");
+        host.Run("hit BottomWall");
+        host.Run("wait 3.1");
+        Assert.Equal("10", ScoreManager.Instance.currentScoreText.text);
+        Assert.Equal("20", ScoreManager.Instance.bestScoreText.text);
+        Assert.Equal(20, PlayerPrefs.GetInt("BestScore"));
+        Assert.Single(AudioManager.Instance.efxSource.oneShots, c => c == AudioManager.Instance.highScore);
     }
 
     [Fact]

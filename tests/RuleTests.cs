@@ -134,21 +134,4 @@ public class RuleTests
         host.Run("wait 4.1");
         Assert.All(groups, g => Assert.Equal(-15f, g.position.y));
     }
-
-    [Fact]
-    public void ALowerScoreKeepsTheBestScoreWithoutTheHighScoreSound()
-    {
-        Host host = JobTests.Playing();
-        host.Run("hit Fill");
-        host.Run("hit Fill");
-        CoinManager.Instance.coins = 0;
-        host.Run("hit BottomWall");
-        host.Run("down 540 960");
-        host.Run("hit Fill");
-        host.Run("hit BottomWall");
-        Assert.Equal("10", ScoreManager.Instance.currentScoreText.text);
-        Assert.Equal("20", ScoreManager.Instance.bestScoreText.text);
-        Assert.Equal(20, PlayerPrefs.GetInt("BestScore"));
-        Assert.Single(AudioManager.Instance.efxSource.oneShots, c => c == AudioManager.Instance.highScore);
-    }
 }
