@@ -86,7 +86,7 @@ public static class GameScene
         ui.scoreLabel.SetActive(false);
 
         ui.menuMain = Obj("MainMenu", c);
-        Text title = Label("Title", ui.menuMain.transform, "Draw and bounce");
+        Text title = Label("Title", ui.menuMain.transform);
         ui.startMenu = Obj("StartMenu", ui.menuMain.transform);
         Label("TapToPlay", ui.startMenu.transform, "Tap to play");
         ui.middleButtons = Obj("MiddleButtons", ui.menuMain.transform);

@@ -53,7 +53,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Color color = new Color(1f, 1f, 1f, 1f);
-        public Sprite sprite;
     }
 
     public class LineRenderer : Renderer
@@ -114,9 +113,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying;
-
-        public void Play() { isPlaying = true; }
+        public void Play() { }
     }
 
     public class TextMesh : Component

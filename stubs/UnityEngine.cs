@@ -35,7 +35,7 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t = 0f)
         {
             if ((object)obj == null) return;
-            if (t > 0f) { Scene.Later(t, null, () => Destroy(obj)); return; }
+            if (t > 0f) { Scene.Later(t, () => Destroy(obj)); return; }
             if (obj is GameObject go) Scene.Remove(go);
             else if (obj is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); Scene.StopRoutines(r => r.owner == c); }
         }
@@ -241,7 +241,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            Scene.Later(time, this, () => Scene.Call(this, methodName));
+            Scene.Later(time, () => { if (this != null) Scene.Call(this, methodName); });
         }
     }
 
@@ -271,7 +271,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
-        static readonly List<(float at, Object owner, Action action)> timers = new List<(float, Object, Action)>();
+        static readonly List<(float at, Action action)> timers = new List<(float, Action)>();
         static readonly Dictionary<(System.Type, string), MethodInfo> methods = new Dictionary<(System.Type, string), MethodInfo>();
         static bool playing;
         static int frameCount;
@@ -334,9 +334,9 @@ namespace UnityEngine
 
         internal static void StopRoutines(Predicate<Coroutine> match) { routines.RemoveAll(match); }
 
-        internal static void Later(float delay, Object owner, Action action)
+        internal static void Later(float delay, Action action)
         {
-            timers.Add((Time.time + delay, owner, action));
+            timers.Add((Time.time + delay, action));
         }
 
         static bool Live(MonoBehaviour b)
@@ -366,7 +366,7 @@ namespace UnityEngine
             foreach (var timer in timers.Where(t => t.at <= Time.time).ToList())
             {
                 timers.Remove(timer);
-                if ((object)timer.owner == null || timer.owner != null) timer.action();
+                timer.action();
             }
         }
 
