@@ -47,33 +47,32 @@ public class Host
     {
         string[] words = command.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string note = "";
+        int frames = 1;
         switch (words[0])
         {
             case "down":
             case "move":
                 Input.mousePosition = new Vector3(Number(words[1]), Number(words[2]), 0);
                 Input.down = words[0] == "down";
-                Scene.Frame();
                 break;
             case "up":
                 Input.up = true;
-                Scene.Frame();
                 break;
             case "click":
                 note = Click(words[1]);
-                Scene.Frame();
                 break;
             case "hit":
                 note = Hit(words[1]);
-                Scene.Frame();
                 break;
             case "wait":
-                for (int i = (int)Math.Round(Number(words[1]) * 60); i > 0; i--) Scene.Frame();
+                frames = (int)Math.Round(Number(words[1]) * 60);
                 break;
             default:
                 note = "unknown command: " + words[0];
+                frames = 0;
                 break;
         }
+        for (; frames > 0; frames--) Scene.Frame();
         Input.down = Input.up = false;
         return note.Length > 0 ? note + " | " + Status() : Status();
     }
