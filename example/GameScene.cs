@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 
 /// <summary>
@@ -154,13 +155,13 @@ public static class GameScene
         for (int i = 0; i < shop.consumables.Length; i++)
         {
             int pack = i;
-            Button button = Btn("Pack" + i, s, () => shop.ButtonBuyCoinsClicked(pack));
-            shop.buttonShopTexts[i] = Label("Price", button.transform);
-            shop.shopCoinTexts[i] = Label("Coins", button.transform);
+            Transform button = Product("Pack" + i, s, shop.consumables[i].id, () => shop.ButtonBuyCoinsClicked(pack)).transform;
+            shop.buttonShopTexts[i] = Label("Price", button);
+            shop.shopCoinTexts[i] = Label("Coins", button);
         }
-        ui.noAdsButton = Btn("RemoveAds", s, shop.ButtonRemoveAdsClicked).gameObject;
-        ui.buyAllBallsButton = Btn("UnlockAllBalls", s, shop.UnlockAllBallsClicked).gameObject;
-        ui.buyAllColorsButton = Btn("UnlockAllColors", s, shop.UnlockAllColorsClicked).gameObject;
+        ui.noAdsButton = Product("RemoveAds", s, shop.nonconsumables[0], shop.ButtonRemoveAdsClicked);
+        ui.buyAllBallsButton = Product("UnlockAllBalls", s, shop.nonconsumables[1], shop.UnlockAllBallsClicked);
+        ui.buyAllColorsButton = Product("UnlockAllColors", s, shop.nonconsumables[2], shop.UnlockAllColorsClicked);
         Btn("Restore", s, shop.ButtonRestoreClicked);
         Btn("CloseShop", s, () => ui.MenuShopChangeState(false));
 
@@ -276,6 +277,14 @@ public static class GameScene
         var button = go.AddComponent<Button>();
         if (onClick != null) button.onClick.AddListener(onClick);
         return button;
+    }
+
+    static GameObject Product(string name, Transform parent, string productId, Action onPurchaseComplete)
+    {
+        var iap = Btn(name, parent, null).gameObject.AddComponent<IAPButton>();
+        iap.productId = productId;
+        iap.onPurchaseComplete.Add(onPurchaseComplete);
+        return iap.gameObject;
     }
 
     static Text Label(string name, Transform parent, string text = "")

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UI module (UnityEngine.UI): plain data holders for images, texts, buttons
 // with their onClick listeners and the canvas scaler. The scripts name UnityEngine.EventSystems
-// and UnityEngine.Purchasing only in using lines, so those namespaces are empty here.
+// only in using lines, so that namespace is empty here.
 using System;
 using System.Collections.Generic;
 
@@ -45,5 +45,3 @@ namespace UnityEngine.UI
 }
 
 namespace UnityEngine.EventSystems { }
-
-namespace UnityEngine.Purchasing { }

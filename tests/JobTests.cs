@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
@@ -31,6 +32,13 @@ public class JobTests
         try { host.Run(command); }
         finally { Console.SetOut(console); }
         return output.ToString();
+    }
+
+    public static void Paid(Host host, string command)
+    {
+        IAPButton.paid = true;
+        try { host.Run(command); }
+        finally { IAPButton.paid = false; }
     }
 
     public static GameObject[] Tagged(string tag)
@@ -296,14 +304,16 @@ public class JobTests
         host.Run("click Shop");
         Assert.Equal("$0.99", ShopManager.Instance.buttonShopTexts[0].text);
         Assert.Equal("+500", ShopManager.Instance.shopCoinTexts[1].text);
-        host.Run("click Pack0");
-        host.Run("click Pack1");
+        Assert.StartsWith("purchase coins_small: not paid", Printed(host, "click Pack0"));
+        Assert.Equal(20, CoinManager.Instance.coins);
+        Paid(host, "click Pack0");
+        Paid(host, "click Pack1");
         Assert.Equal(620, CoinManager.Instance.coins);
-        host.Run("click RemoveAds");
+        Paid(host, "click RemoveAds");
         Assert.Equal(1, PlayerPrefs.GetInt("NoAds"));
         Assert.False(UIManager.Instance.noAdsButton.activeSelf);
-        host.Run("click UnlockAllBalls");
-        host.Run("click UnlockAllColors");
+        Paid(host, "click UnlockAllBalls");
+        Paid(host, "click UnlockAllColors");
         Assert.All(Enumerable.Range(0, 3), i => Assert.Equal(1, PlayerPrefs.GetInt("Ball" + i) & PlayerPrefs.GetInt("Theme" + i)));
         Assert.False(UIManager.Instance.buyAllBallsButton.activeSelf || UIManager.Instance.buyAllColorsButton.activeSelf);
         Assert.DoesNotContain("did not respond", host.Run("click Restore"));
@@ -430,7 +440,7 @@ public class JobTests
         host.Run("click CloseBalls");
         host.Run("click Shop");
         Assert.True(UIManager.Instance.priceThemes.activeSelf);
-        host.Run("click UnlockAllColors");
+        Paid(host, "click UnlockAllColors");
         Assert.False(UIManager.Instance.priceThemes.activeSelf);
     }
 
