@@ -294,8 +294,10 @@ public class UIManager : MonoBehaviour
 
         if (HZIncentivizedAd.IsAvailable())
         {
+            HZIncentivizedAd.SetDisplayListener(delegate (string adState, string adTag) {
+                if (adState == "incentivized_result_complete") CoinManager.Instance.AddCoins(10);
+            });
             HZIncentivizedAd.Show();
-            CoinManager.Instance.AddCoins(10);
         }
 
         AudioManager.Instance.PlayEffects(AudioManager.Instance.buttonClick);

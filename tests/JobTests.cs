@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Heyzap;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -413,6 +414,10 @@ public class JobTests
         Host host = Start();
         Assert.Contains("open URL: https://play.google.com/store/apps/details?id=", Printed(host, "click Rate"));
         Assert.Contains("leaderboard", Printed(host, "click Leaderboard"));
+        HZIncentivizedAd.skipped = true;
+        try { Assert.Contains("ad: rewarded video shown", Printed(host, "click VideoCoins")); }
+        finally { HZIncentivizedAd.skipped = false; }
+        Assert.Equal(20, CoinManager.Instance.coins);
         Assert.Contains("ad: rewarded video shown", Printed(host, "click VideoCoins"));
         Assert.Equal(30, CoinManager.Instance.coins);
     }
