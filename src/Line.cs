@@ -63,4 +63,9 @@ public class Line : MonoBehaviour
     {
         return currentPoints.Count < 2;
     }
+
+    void OnDestroy()
+    {
+        Destroy(currentLineRenderer.material);
+    }
 }

@@ -23,7 +23,7 @@ public class Obstacle : MonoBehaviour
     /// </summary>
     public void HideObstacle()
     {
-        StartCoroutine(Hide(Vector3.zero, 0.1f));
+        StartCoroutine(Hide(transform.localScale, 0.1f));
         Destroy(gameObject, 0.1f);
     }
 

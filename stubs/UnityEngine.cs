@@ -38,6 +38,7 @@ namespace UnityEngine
             if (t > 0f) { Scene.Later(t, () => Destroy(obj)); return; }
             if (obj is GameObject go) Scene.Remove(go);
             else if (obj is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); Scene.StopRoutines(r => r.owner == c); }
+            else obj.destroyed = true;
         }
 
         public static GameObject Instantiate(GameObject original)
@@ -327,6 +328,7 @@ namespace UnityEngine
         {
             go.destroyed = true;
             objects.Remove(go);
+            foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().Where(b => b.awoken)) Call(b, "OnDestroy");
             go.transform.SetParent(null);
             StopRoutines(r => r.owner.IsDead);
             foreach (Transform child in go.transform) Remove(child.gameObject);
