@@ -257,7 +257,7 @@ public class RewardsManager : MonoBehaviour {
 
         // 1440 is four full turns; the extra is 45 times an int from Random.Range(0, 8), whose
         // upper bound is exclusive, so 0 to 315 degrees.
-        StartCoroutine (SpinIt (4, 1440 + (int)(360 / wheelSectors.Length) * UnityEngine.Random.Range (0, wheelSectors.Length)));
+        StartCoroutine (SpinIt (4, 1440 + 360 / wheelSectors.Length * UnityEngine.Random.Range (0, wheelSectors.Length)));
     }
 
     IEnumerator SpinIt (float time, float maxAngle) {

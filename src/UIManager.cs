@@ -317,7 +317,7 @@ public class UIManager : MonoBehaviour
     }
 
     public void ContinueClicked() {
-        CoinManager.Instance.SpendCoins(10);
+        CoinManager.Instance.SpendCoins(CoinManager.Instance.continuePlayPrice);
 
 		AudioManager.Instance.PlayEffects(AudioManager.Instance.addMoney);
     }
